@@ -57,7 +57,7 @@ public static class Program
 				return true;
 			case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), 0); return true;
 			case "key": if (w[1] != "escape") return false; Host.PressEscape(); Host.Frame(); return true;
-			case "click": Host.Click(F(w[1]), F(w[2])); Host.Frame(); return true;
+			case "click": Host.Click(F(w[1]), F(w[2])); Host.Run(2 / 30f); return true;
 			case "pause": Host.Pause(); return true;
 			case "quit": Application.Quit(); return true;
 			case "send": Find(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null); return true;
@@ -81,6 +81,7 @@ public static class Program
 			ride = new MegaSplineTweenProperty(shape.splines[0], shape.transform.position);
 		else
 			return false;
+		Go.killAllTweensWithTarget(Find("rider").transform);
 		Go.to(Find("rider").transform, 3, new GoTweenConfig().addTweenProperty(ride));
 		return true;
 	}
