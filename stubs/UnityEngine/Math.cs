@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
 		public static Vector3 operator *(float f, Vector3 a) { return a * f; }
 
@@ -111,15 +110,11 @@ namespace UnityEngine
 			s = (float)Math.Sqrt(1 + f.z - r.x - u.y) * 2;
 			return new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, s / 4, (r.y - u.x) / s);
 		}
-
-		public override string ToString() { return eulerAngles.ToString(); }
 	}
 
 	public struct Bounds
 	{
 		public Vector3 min, max;
-
-		public Vector3 center { get { return (min + max) * 0.5f; } }
 
 		public bool Contains(Vector3 p) { return p.x >= min.x && p.y >= min.y && p.z >= min.z && p.x <= max.x && p.y <= max.y && p.z <= max.z; }
 		public bool Intersects(Bounds b) { return min.x < b.max.x && b.min.x < max.x && min.y < b.max.y && b.min.y < max.y && min.z < b.max.z && b.min.z < max.z; }
