@@ -68,15 +68,14 @@ public class CameraController : MonoBehaviour {
 			Vector3 movement = Vector3.zero;
 
 			// Tilt is negated so the view moves against it. Vectors longer than 1 are normalized,
-			// so a frame moves at most speed (7) units in the camera's local axes, with no
-			// deltaTime scaling.
+			// so the camera moves at most speed (7) units a second in its local axes.
 			movement.x = -Input.acceleration.x;
         	movement.y = -Input.acceleration.y;
 				
 			if (movement.sqrMagnitude > 1)
         			movement.Normalize();
 			
-			transform.Translate(movement * speed);
+			transform.Translate(movement * speed * Time.deltaTime);
 			
 			// Clamps the position onto the collider's world bounding box, not its exact shape.
 			if (!gameAccelerometerConstraint[currentGameIndex].bounds.Contains(transform.position))

@@ -138,10 +138,10 @@ public class MegaShapeTweenProperty : AbstractTweenProperty
 		}
 		
 		// get the delta we need to walk along the spline
-		Vector3 nextPos = _path.InterpCurve3D(0, alphaPosition + _tangentStep, true);
+		Vector3 nextPos = _path.InterpCurve3D(0, alphaPosition + _tangentStep, true) + (_isRelative ? _startValue : Vector3.zero);
 		// Samples one tangent step on each side of the current point. tangentStep sets how far
 		// ahead the object aims.
-		Vector3 prevPos = _path.InterpCurve3D(0, alphaPosition - _tangentStep, true);
+		Vector3 prevPos = _path.InterpCurve3D(0, alphaPosition - _tangentStep, true) + (_isRelative ? _startValue : Vector3.zero);
 		
 		//get the look type
 		LookType lookType = _defaultLookType;

@@ -153,9 +153,9 @@ public class MegaSplineTweenProperty : AbstractTweenProperty
 		pos += _shiftPosition;
 		
 		// get the delta we need to walk along the spline
-		Vector3 nextPos = _path.InterpCurve3D(alphaPosition + _tangentStep, true, ref _knot) + _shiftPosition;
+		Vector3 nextPos = _path.InterpCurve3D(alphaPosition + _tangentStep, true, ref _knot) + _shiftPosition + (_isRelative ? _startValue : Vector3.zero);
 		// Both samples get the same shift as pos, so the offsets in the up vector cancel it out.
-		Vector3 prevPos = _path.InterpCurve3D(alphaPosition - _tangentStep, true, ref _knot) + _shiftPosition;
+		Vector3 prevPos = _path.InterpCurve3D(alphaPosition - _tangentStep, true, ref _knot) + _shiftPosition + (_isRelative ? _startValue : Vector3.zero);
 		
 		//get the look type
 		LookType lookType = _defaultLookType;

@@ -61,9 +61,9 @@ public class OpenAventBox : MonoBehaviour {
 	
 	void onTap (object sender, EventArgs e)
 	{
-		// Opens only from December to March, and only when the day of month is at least boxNumber.
-		// For example, box 24 opens from the 24th.
-		if (DateTime.Now.Day >= boxNumber && (DateTime.Now.Month == 12 || DateTime.Now.Month < 4))
+		// Opens in December when the day of month is at least boxNumber, and on any day from January
+		// to March. For example, box 24 opens from the 24th.
+		if ((DateTime.Now.Month == 12 && DateTime.Now.Day >= boxNumber) || DateTime.Now.Month < 4)
 		{
 			magicalEffect.SetActive(true);
 			// Reparented so the effects no longer hang under this box, which is deactivated at the

@@ -25,7 +25,7 @@ public class RaceTrackController : MonoBehaviour {
 	private Vector3 targetPosition;
 	
 	/// <summary>
-	/// Pan input is ignored until the piece has slid out, and again once it heads to its place.
+	/// Pan and tap input is ignored until the piece has slid out, and again once it heads to its place.
 	/// </summary>
 	private bool canBeTouched = false;
 	
@@ -104,7 +104,7 @@ public class RaceTrackController : MonoBehaviour {
 	
 	void onTap(object sender, System.EventArgs e)
 	{
-		GoToTargetPosition();
+		if(canBeTouched) {GoToTargetPosition();}
 	}
 	
 	void GoToTargetPosition()

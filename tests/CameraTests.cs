@@ -84,7 +84,9 @@ public class CameraTests : SceneTest
 	{
 		Host.Run(1.1f);
 		Input.acceleration = new Vector3(1, 0, 0);
-		Host.Run(0.2f);
+		Host.Frame();
+		Assert.Equal(-7 / 30f, CameraTransform.position.x, 3);
+		Host.Run(0.6f);
 		var bounds = Find("camera_bounds").GetComponent<Collider>().bounds;
 		Assert.Equal(bounds.min.x, CameraTransform.position.x, 3);
 		Assert.True(bounds.Contains(CameraTransform.position));

@@ -55,7 +55,10 @@ public class GiftTests : SceneTest
 	{
 		var piece = Find("piece1").transform;
 		Drag("piece1", new Vector3(0, 0, 1));
+		Tap("piece1");
+		Host.Run(1.1f);
 		Assert.Equal(-4, piece.localPosition.z, 3);
+		Assert.True(piece.collider.enabled);
 		Tap("gift3");
 		Host.Run(3.1f);
 		Assert.Equal(-2, piece.localPosition.z, 3);

@@ -31,7 +31,7 @@ public class SceneryTests : SceneTest
 		Tap("box24");
 		Assert.Equal(!InSeason, Find("box1").activeSelf);
 		Assert.Equal(InSeason, Find("box1_toy").activeSelf && Find("box1_effect").activeSelf && Find("box1_light").activeSelf);
-		Assert.Equal(InSeason && DateTime.Now.Day >= 24, !Find("box24").activeSelf);
+		Assert.Equal(DateTime.Now.Month < 4 || (DateTime.Now.Month == 12 && DateTime.Now.Day >= 24), !Find("box24").activeSelf);
 		Assert.Equal(InSeason, File.Exists("PlayerPrefs.txt") && File.ReadAllText("PlayerPrefs.txt").Contains("box_1=1"));
 		PlayerPrefs.SetInt("box_1", 0);
 		PlayerPrefs.SetInt("box_24", 0);
@@ -114,6 +114,12 @@ public class SceneryTests : SceneTest
 		Host.Run(0.6f);
 		Assert.Equal(-1, path.isPositionWithinRange());
 		Near(shape.transform.position + new Vector3(0, 2, 4), rider.position);
+
+		var start = rider.position;
+		Go.to(rider, 1, new GoTweenConfig().addTweenProperty(new MegaShapeTweenProperty(shape, true)));
+		Host.Run(0.1f);
+		Near(shape.InterpCurve3D(0, 0.1f, true) + start, rider.position);
+		Near(new Vector3(1, 0, 0), rider.rotation * Vector3.forward);
 	}
 
 	[Fact]
@@ -133,5 +139,12 @@ public class SceneryTests : SceneTest
 		Assert.Equal(0.35f, path.isPositionWithinRange());
 		Near(new Vector3(0, 0, 1), rider.rotation * Vector3.forward);
 		Near(new Vector3(-1, 0, 0), rider.rotation * Vector3.up);
+
+		Host.Run(0.7f);
+		var start = rider.position;
+		Go.to(rider, 1, new GoTweenConfig().addTweenProperty(new MegaSplineTweenProperty(spline, new Vector3(0, 10, 0), true)));
+		Host.Run(0.1f);
+		Near(spline.InterpCurve3D(0.1f, true, ref knot) + start + new Vector3(0, 10, 0), rider.position);
+		Near(new Vector3(1, 0, 0), rider.rotation * Vector3.forward);
 	}
 }
