@@ -52,14 +52,14 @@ public class GiftOpener : MonoBehaviour {
 		
 		// Both moves are relative local moves of 1 s with a 0.5 s pause between, so the chain
 		// lasts 2.5 s.
-		GoTween base1 = new GoTween(transform, 1, new GoTweenConfig().localPosition(raiseMovement, true));
-		GoTween base2 = new GoTween(transform, 1, new GoTweenConfig().localPosition(rockerMovement, true));
+		GoTween raiseTween = new GoTween(transform, 1, new GoTweenConfig().localPosition(raiseMovement, true));
+		GoTween rockTween = new GoTween(transform, 1, new GoTweenConfig().localPosition(rockerMovement, true));
 		
 	    GoTweenChain openTweenChain = new GoTweenChain();
 		
-		openTweenChain.append(base1)
+		openTweenChain.append(raiseTween)
 		.appendDelay(0.5f)
-		.append(base2);
+		.append(rockTween);
 		
 		openTweenChain.setOnCompleteHandler(onCompleteTween);
 		openTweenChain.play();
