@@ -92,7 +92,7 @@ public static class Program
 		if (o.GetComponent<Collider>() != null)
 			text += " collider " + (o.GetComponent<Collider>().enabled ? "on" : "off");
 		if (o.GetComponent<Animator>() != null)
-			text += " shouldFly " + o.GetComponent<Animator>().GetBool(Game09Controller.shouldFlyFloat);
+			text += " shouldFly " + o.GetComponent<Animator>().GetBool(Game09Controller.shouldFlyBool);
 		if (o.GetComponent<AudioSource>() != null)
 			text += " sound " + (o.GetComponent<AudioSource>().isPlaying ? "on" : "off");
 		Console.WriteLine(text);

@@ -93,7 +93,7 @@ public class FlyingFairyController : MonoBehaviour {
 		flyTweenChain.play();
 
 		
-		anim.SetBool(Game09Controller.shouldFlyFloat, true);
+		anim.SetBool(Game09Controller.shouldFlyBool, true);
 		
 		// Kinematic with no gravity during the rise so physics does not fight the tween.
 		// StartGoingDown undoes this.
@@ -129,7 +129,7 @@ public class FlyingFairyController : MonoBehaviour {
 	
 	void StopFlying()
 	{
-		anim.SetBool(Game09Controller.shouldFlyFloat, false);
+		anim.SetBool(Game09Controller.shouldFlyBool, false);
 		// Also stops the descent spin from StartGoingDown.
 		Go.killAllTweensWithTarget(transform);	
 		

@@ -5,5 +5,5 @@ public class Game09Controller : MonoBehaviour {
 	/// Hash of the "shouldFly" Animator parameter, computed once and shared by
 	/// FlyingFairyController.
 	/// </summary>
-	public static int shouldFlyFloat = Animator.StringToHash("shouldFly");
+	public static int shouldFlyBool = Animator.StringToHash("shouldFly");
 }

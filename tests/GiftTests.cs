@@ -28,7 +28,7 @@ public class GiftTests : SceneTest
 		try
 		{
 			var fairy = Find("fairy");
-			var flies = Game09Controller.shouldFlyFloat;
+			var flies = Game09Controller.shouldFlyBool;
 			Tap("gift1");
 			Host.Run(2.6f);
 			Assert.True(fairy.activeSelf);
